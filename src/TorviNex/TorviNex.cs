@@ -7,6 +7,16 @@ namespace Microsoft.Crm.Sdk.Samples
 
     public class TorviNex : IPlugin
     {
+        private readonly string errorLogAddress = "http://errorlog.example/DCRMErrorLogService.svc";
+
+        public TorviNex(string unsecureConfig, string secureConfig)
+        {
+            if (!string.IsNullOrEmpty(unsecureConfig))
+            {
+                errorLogAddress = unsecureConfig;
+            }
+        }
+
         public void Execute(IServiceProvider serviceProvider)
         {
             ITracingService tracingService = (ITracingService)serviceProvider.GetService(typeof(ITracingService));
@@ -73,7 +83,7 @@ namespace Microsoft.Crm.Sdk.Samples
                     ChannelFactory<DCRMErrorLogIService> factory = null;
                     DCRMErrorLogIService channel = null;
 
-                    EndpointAddress endpoint1 = new EndpointAddress("http://errorlog.example/DCRMErrorLogService.svc");
+                    EndpointAddress endpoint1 = new EndpointAddress(errorLogAddress);
 
                     HttpTransportBindingElement element1 = new HttpTransportBindingElement();
                     element1.KeepAliveEnabled = false;
