@@ -30,10 +30,11 @@ namespace Microsoft.Crm.Sdk.Samples
             context.PrimaryEntityName = "new_torvinex";
             context.UserId = Guid.NewGuid();
             context.InputParameters["Target"] = entity;
+            Example host = new Example();
             ServiceContainer services = new ServiceContainer();
             services.AddService(typeof(IPluginExecutionContext), context);
-            services.AddService(typeof(ITracingService), new Example());
-            services.AddService(typeof(IOrganizationServiceFactory), new Example());
+            services.AddService(typeof(ITracingService), host);
+            services.AddService(typeof(IOrganizationServiceFactory), host);
             new TorviNex(args[0], null).Execute(services);
         }
     }

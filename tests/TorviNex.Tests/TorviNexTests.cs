@@ -69,10 +69,11 @@ namespace Microsoft.Crm.Sdk.Samples.Tests
             {
                 context.InputParameters["Target"] = target;
             }
+            HostServices host = new HostServices();
             ServiceContainer services = new ServiceContainer();
             services.AddService(typeof(IPluginExecutionContext), context);
-            services.AddService(typeof(ITracingService), new HostServices());
-            services.AddService(typeof(IOrganizationServiceFactory), new HostServices());
+            services.AddService(typeof(ITracingService), host);
+            services.AddService(typeof(IOrganizationServiceFactory), host);
             new TorviNex(address, null).Execute(services);
         }
 
