@@ -30,8 +30,8 @@ namespace Microsoft.Crm.Sdk.Samples
                 }
                 try
                 {
-                    IOrganizationServiceFactory service = (IOrganizationServiceFactory)serviceProvider.GetService(typeof(IOrganizationServiceFactory));
-                    IOrganizationService organizationService = service.CreateOrganizationService(context.UserId);
+                    IOrganizationServiceFactory serviceFactory = (IOrganizationServiceFactory)serviceProvider.GetService(typeof(IOrganizationServiceFactory));
+                    IOrganizationService organizationService = serviceFactory.CreateOrganizationService(context.UserId);
                     string client_ip = "";
                     string facility = "";
                     string full_message = "";
