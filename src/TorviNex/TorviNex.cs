@@ -83,14 +83,14 @@ namespace Microsoft.Crm.Sdk.Samples
                     ChannelFactory<DCRMErrorLogIService> factory = null;
                     DCRMErrorLogIService channel = null;
 
-                    EndpointAddress endpoint1 = new EndpointAddress(errorLogAddress);
+                    EndpointAddress endpoint = new EndpointAddress(errorLogAddress);
 
-                    HttpTransportBindingElement element1 = new HttpTransportBindingElement();
-                    element1.KeepAliveEnabled = false;
+                    HttpTransportBindingElement httpTransport = new HttpTransportBindingElement();
+                    httpTransport.KeepAliveEnabled = false;
 
-                    CustomBinding binding1 = new CustomBinding(new BindingElement[] { element1 });
+                    CustomBinding binding = new CustomBinding(new BindingElement[] { httpTransport });
 
-                    factory = new ChannelFactory<DCRMErrorLogIService>(binding1, endpoint1);
+                    factory = new ChannelFactory<DCRMErrorLogIService>(binding, endpoint);
                     channel = factory.CreateChannel();
                     channel.AddErrorLog(client_ip, facility, full_message, level, line_no, trace, request_url, short_message, file);
                 }
